@@ -1,0 +1,10 @@
+/// <summary>
+/// The stat an item or effect changes.
+/// </summary>
+public enum StatType
+{
+    FlatAttack,
+    MultAttack,
+    Health,
+    Shield
+}
