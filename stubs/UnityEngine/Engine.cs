@@ -26,7 +26,7 @@ namespace UnityEngine
         private static string pendingScene;
 
         internal static Scene ActiveScene;
-        internal static float Time;
+        private static float now;
         internal const float DeltaTime = 0.02f;
 
         /// <summary>The loaded scene's objects and the kept ones, in the order they were made.</summary>
@@ -44,7 +44,7 @@ namespace UnityEngine
             destroys.Clear();
             pendingScene = null;
             ActiveScene = new Scene();
-            Time = 0f;
+            now = 0f;
             SceneManager.Reset();
             Application.Reset();
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
@@ -72,7 +72,7 @@ namespace UnityEngine
             sceneBuilders[name] = build;
         }
 
-        public static bool Idle
+        private static bool Idle
         {
             get
             {
@@ -93,7 +93,7 @@ namespace UnityEngine
         /// <summary>One frame: Start, Update, coroutines, pending destroys, then a pending scene load.</summary>
         public static void Frame()
         {
-            Time += DeltaTime;
+            now += DeltaTime;
             Component[] components = Active().SelectMany(o => o.components).ToArray();
             foreach (Component component in components.Where(c => !c.started))
             {
@@ -109,7 +109,7 @@ namespace UnityEngine
             }
             foreach (Routine routine in routines.ToArray())
             {
-                if (Stopped(routine.Owner) || (Time >= routine.ResumeAt && !Step(routine)))
+                if (Stopped(routine.Owner) || (now >= routine.ResumeAt && !Step(routine)))
                 {
                     routines.Remove(routine);
                 }
@@ -161,7 +161,7 @@ namespace UnityEngine
             }
             WaitForSeconds wait = routine.Body.Current as WaitForSeconds;
             // Half a step past now resumes on the next frame; the small margin absorbs rounding.
-            routine.ResumeAt = wait != null ? Time + wait.seconds - DeltaTime / 100f : Time + DeltaTime / 2f;
+            routine.ResumeAt = wait != null ? now + wait.seconds - DeltaTime / 100f : now + DeltaTime / 2f;
             return true;
         }
 
@@ -247,7 +247,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Engine.DeltaTime; } }
-        public static float time { get { return Engine.Time; } }
     }
 
     public static class Application
