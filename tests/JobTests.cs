@@ -73,6 +73,8 @@ public class JobTests
 
         Assert.Contains("HealthText: <color=#5adbfa>117<color=white>/100\nPlayerShieldSlider: 0.17\nShieldOverlay: (ShieldOverlay)\n"
             + "PlayerSoapSlider: 0.67\nSoapText: 6/9\nEnemyHealthSlider: 1\n", screen);
+        // 6 soap left is exactly Triple Shot's cost, which is allowed.
+        Assert.Contains("Skill3Button: (SkillBackground) enabled", screen);
     }
 
     [Fact]

@@ -56,14 +56,4 @@ public class RuleTests
         Assert.Equal("<color=#2cc94e>+0 Attack\n<color=#2cc94e>+25% Multiplier Attack\n<color=#e82337>-5 Health\n<color=#e82337>-50% Multiplier Attack\n",
             Host.Item("B", string.Empty, (StatType.FlatAttack, 0f), (StatType.MultAttack, 0.25f), (StatType.Health, -5f), (StatType.MultAttack, -0.5f)).GetDescription());
     }
-
-    [Fact]
-    public void ASkillCostingExactlyTheSoapLeftStaysEnabled()
-    {
-        host.Command("start");
-        string screen = host.Command("skill 2");
-
-        Assert.Contains("SoapText: 6/9\n", screen);
-        Assert.Contains("Skill3Button: (SkillBackground) enabled", screen);
-    }
 }
