@@ -88,6 +88,12 @@ public class Entity : MonoBehaviour
     /// </summary>
     public virtual void TakeDamage(int value)
     {
+        // A dead entity takes no more hits, so Die runs once.
+        if (currentHealth <= 0)
+        {
+            return;
+        }
+
         if (value <= currentShield)
         {
             currentShield -= value;
@@ -100,8 +106,7 @@ public class Entity : MonoBehaviour
         currentHealth = Mathf.Max(currentHealth, 0);
         print($"{gameObject.name} Health:{Health}/{MaxHealth}");
 
-        // Health is clamped at 0 above, so this branch runs once per lethal hit; further hits at 0
-        // health start Die again.
+        // Health is clamped at 0 above, so this branch runs once per lethal hit.
         if (currentHealth <= 0)
         {
             HideShadowOnDeath();

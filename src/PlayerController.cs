@@ -62,7 +62,7 @@ public class PlayerController : Entity
 
     /// <summary>
     /// Turn order: lock buttons, play the token, apply the effect, pay soap, wait, then the enemy
-    /// strikes back if alive and buttons are re-enabled.
+    /// strikes back if alive and buttons are re-enabled if the player survived.
     /// </summary>
     IEnumerator Skill1Routine()
     {
@@ -101,10 +101,12 @@ public class PlayerController : Entity
             // Reads enemy Attack at strike time, so its stage multiplier applies.
             currentEnemyTarget.ExecuteAttack(this, currentEnemyTarget.Attack);
 
-            // Re-enabled even if the player died from this strike; Die locks them again only after
-            // its own call.
-            BattleManager.Instance.BattleUI.ChangeSkillButtonsState(true);
-            ButtonDisableForLackSoap();
+            // Re-enabled only if the player survived this strike; else Die keeps them locked.
+            if (Health > 0)
+            {
+                BattleManager.Instance.BattleUI.ChangeSkillButtonsState(true);
+                ButtonDisableForLackSoap();
+            }
         }
     }
     IEnumerator Skill2Routine()
@@ -137,8 +139,11 @@ public class PlayerController : Entity
             currentEnemyTarget.ChangeAttackAnimationState(false);
             currentEnemyTarget.ExecuteAttack(this, currentEnemyTarget.Attack);
 
-            BattleManager.Instance.BattleUI.ChangeSkillButtonsState(true);
-            ButtonDisableForLackSoap();
+            if (Health > 0)
+            {
+                BattleManager.Instance.BattleUI.ChangeSkillButtonsState(true);
+                ButtonDisableForLackSoap();
+            }
         }
     }
     IEnumerator Skill3Routine()
@@ -170,8 +175,11 @@ public class PlayerController : Entity
             currentEnemyTarget.ChangeAttackAnimationState(false);
             currentEnemyTarget.ExecuteAttack(this, currentEnemyTarget.Attack);
 
-            BattleManager.Instance.BattleUI.ChangeSkillButtonsState(true);
-            ButtonDisableForLackSoap();
+            if (Health > 0)
+            {
+                BattleManager.Instance.BattleUI.ChangeSkillButtonsState(true);
+                ButtonDisableForLackSoap();
+            }
         }
     }
 

@@ -141,7 +141,16 @@ public class JobTests
     {
         host.Command("start");
         BattleManager.Instance.Enemy.Attack = 200;
-        Assert.StartsWith("== DeathScene ==\n", host.Command("skill 1"));
+        PlayerController player = PlayerManager.Instance.Player;
+        player.CallSkill1();
+        while (player.Health > 0)
+        {
+            Engine.Frame();
+        }
+        // The dead player can cast nothing during the death delay.
+        Assert.Contains("Skill1Button: (SkillBackground) disabled", host.Screen());
+        Engine.RunUntilIdle();
+        Assert.StartsWith("== DeathScene ==\n", host.Screen());
         Assert.Equal(GameState.Death, GameManager.Instance.GameState);
 
         Assert.StartsWith("== MainMenu ==\n", host.Command("menu"));
