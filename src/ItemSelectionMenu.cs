@@ -44,6 +44,6 @@ public class ItemSelectionMenu : MonoBehaviour
         PlayerManager.Instance.AddItem(itemSlots[slot]);
 
         //back to battle
-        GameManager.Instance.LevelLoader.LoadScene("BattleScene", GameState.Battle);
+        GameManager.Instance.LevelLoader.LoadScene(GameManager.BATTLE_SCENE, GameState.Battle);
     }
 }

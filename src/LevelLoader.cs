@@ -41,13 +41,13 @@ public class LevelLoader : MonoBehaviour
     //Main UI
     public void StartButtonCall()
     {
-        StartCoroutine(StartRoutine("BattleScene", GameState.Battle));
+        StartCoroutine(StartRoutine(GameManager.BATTLE_SCENE, GameState.Battle));
     }
     #endregion
 
     public void ReturnToMainMenu()
     {
-        StartCoroutine(StartRoutine("MainMenu", GameState.Start));
+        StartCoroutine(StartRoutine(GameManager.MAIN_MENU, GameState.Start));
     }
 
     public void ExitButtonCall()
