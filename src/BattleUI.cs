@@ -50,7 +50,7 @@ public class BattleUI : MonoBehaviour
         if(PlayerManager.Instance.Items.Count == 0)
         {
             // Hides the item bubble when the list is empty; the loop below then adds nothing.
-            itemBubble.gameObject.gameObject.SetActive(false);
+            itemBubble.gameObject.SetActive(false);
         }
 
         // One grid entry per owned item, built once in Start, so items added later in this scene
@@ -67,14 +67,14 @@ public class BattleUI : MonoBehaviour
     {
         // Sliders are read as a 0 to 1 fraction, e.g. 30 of 120 health gives 0.25. A maxHealth of
         // 0 yields NaN or infinity rather than an exception.
-        playerHealthSlider.value = (float)currentHealth / (float)maxHealth;
+        playerHealthSlider.value = (float)currentHealth / maxHealth;
     }
 
     public void ChangePlayerShield(int currentShield, int maxHealth)
     {
         // The shield bar is scaled against max health, not a max shield, so 60 shield on 120
         // health fills half the bar and shield above max health fills it completely.
-        playerShieldSlider.value = (float)currentShield / (float)maxHealth;
+        playerShieldSlider.value = (float)currentShield / maxHealth;
 
         // The overlay is shown only while some shield remains; zero or negative hides it.
         if (currentShield <= 0) shieldOverlay.gameObject.SetActive(false);
@@ -92,7 +92,7 @@ public class BattleUI : MonoBehaviour
 
     public void ChangeEnemyHealth(int currentHealth, int maxHealth)
     {
-        enemyHealthSlider.value = (float)currentHealth / (float)maxHealth;
+        enemyHealthSlider.value = (float)currentHealth / maxHealth;
         enemyHealthText.text = $"{currentHealth}/{maxHealth}";
     }
     #endregion
@@ -120,7 +120,7 @@ public class BattleUI : MonoBehaviour
     public void ChangePlayerSoap(int currentSoap, int maxSoap)
     {
         // Same 0 to 1 fraction as health; a maxSoap of 0 gives no usable slider value.
-        playerSoapSlider.value = (float)currentSoap / (float)maxSoap;
+        playerSoapSlider.value = (float)currentSoap / maxSoap;
 
         soapText.text = $"{currentSoap}/{maxSoap}";
     }

@@ -16,8 +16,7 @@ public class ButtonHoverChecker : MonoBehaviour, IPointerEnterHandler, IPointerE
         // and Start on the menu must already have filled the list.
         tooltipText.text = menu.itemSlots[associetedItemId].ItemName + "\n\n" + menu.itemSlots[associetedItemId].GetDescription();
         // The tooltip is resized to the text's preferred size so it fits each description.
-        Vector2 x = tooltipText.GetPreferredValues();
-        tooltip.sizeDelta = x;
+        tooltip.sizeDelta = tooltipText.GetPreferredValues();
         tooltip.gameObject.SetActive(true);
     }
 
