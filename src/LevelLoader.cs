@@ -16,7 +16,7 @@ public class LevelLoader : MonoBehaviour
         StartCoroutine(StartRoutine(scene, gameState));
     }
 
-    IEnumerator StartRoutine(string Scene, GameState gameState)
+    IEnumerator StartRoutine(string scene, GameState gameState)
     {
         transition.SetTrigger("Start");
 
@@ -25,7 +25,7 @@ public class LevelLoader : MonoBehaviour
 
         // The state is changed and the battle stage advanced only after the new scene load has
         // been requested, so anything that runs before that point still sees the old state.
-        SceneManager.LoadScene(Scene);
+        SceneManager.LoadScene(scene);
 
         GameManager.Instance.GameState = gameState;
 
